@@ -1,0 +1,9 @@
+namespace MefBasic
+{
+    /// <summary>
+    /// The main window that MainWindowPresenter binds.
+    /// </summary>
+    public interface IMainWindow : IView
+    {
+    }
+}

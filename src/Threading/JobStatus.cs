@@ -1,0 +1,11 @@
+namespace MefBasic.Threading
+{
+    public enum JobStatus
+    {
+        NotStarted,
+        Started,
+        AbortRequested,
+        Aborted,
+        Completed
+    }
+}
