@@ -31,6 +31,7 @@ namespace MefBasic
 
             // Must follow Run above, which builds the container that this resolves from.
             this.ShellPresenter = MefApplication.Bootstrapper.Container.GetExportedValue<ShellPresenter>();
+            this.ShellPresenter.Initialize();
 
             // Registers this instance in the container, so later imports of MainWindowPresenter
             // receive this object.

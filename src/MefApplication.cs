@@ -20,6 +20,12 @@ namespace MefBasic
             StartupUri = new Uri("/MefBasic;component/MainWindow.xaml", UriKind.Relative);
         }
 
+        [STAThread]
+        public static void Main()
+        {
+            new MefApplication().Run();
+        }
+
         protected virtual MefBasicBootstrapper CreateBootstrapper() 
         {
             return new MefBasicBootstrapper();
