@@ -17,7 +17,8 @@ namespace MefBasic.Threading
         {
             this.ChildJobAction = childJobAction;
 
-            this.BackgroundWorker = new Lazy<IBackgroundWorkerEx>();
+            this.BackgroundWorker = new Lazy<IBackgroundWorkerEx>(() => new BackgroundWorkerEx());
+            this.JobCompleted += (s, e) => this.BackgroundWorker.Value.IsWorkerBusy = false;
 
             this.IsThreadSafe = true;
             this.MaxChild = Environment.ProcessorCount;
@@ -86,7 +87,7 @@ namespace MefBasic.Threading
 
         public void Block()
         {
-            BackgroundWorker.Value.IsWorkerBusy = true;
+            BackgroundWorker.Value.IsWorkerBusy = !this.IsComplete;
             this.BackgroundWorker.Value.Block();
         }
     }
