@@ -7,7 +7,7 @@ namespace MefBasic.Tests
 
     public class JobTests
     {
-        private static void StartAndWaitForCompletion(Job job)
+        internal static void StartAndWaitForCompletion(Job job)
         {
             var completed = new ManualResetEventSlim();
             job.JobCompleted += (s, e) => completed.Set();

@@ -2,7 +2,6 @@ namespace MefBasic.Tests
 {
     using System.Collections.Generic;
     using System.Linq;
-    using System.Threading;
     using MefBasic.Threading;
     using Xunit;
 
@@ -20,12 +19,9 @@ namespace MefBasic.Tests
                 j => parentRan = true,
                 j => { lock (ranges) ranges.Add(new[] { j.Store.Start, j.Store.End }); },
                 null) { TotalComplexity = total, ChildMinComplexity = childMin, MaxChild = maxChild };
-            var completed = new ManualResetEventSlim();
-            job.JobCompleted += (s, e) => completed.Set();
 
-            job.Start();
+            JobTests.StartAndWaitForCompletion(job);
 
-            Assert.True(completed.Wait(10000), "the job did not complete");
             Assert.True(parentRan);
             Assert.Equal(expectedChildren, job.GetChildreen().Count());
             var sorted = ranges.OrderBy(r => r[0]).ToList();
