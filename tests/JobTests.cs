@@ -1,5 +1,6 @@
 namespace MefBasic.Tests
 {
+    using System;
     using System.Collections.Generic;
     using System.Threading;
     using MefBasic.Threading;
@@ -54,6 +55,37 @@ namespace MefBasic.Tests
             StartAndWaitForCompletion(job);
 
             Assert.Equal(JobStatus.Aborted, job.Store.Status);
+        }
+
+        [Fact]
+        public void AnActionThatThrowsEndsTheJobAborted()
+        {
+            var job = new Job(j => { throw new InvalidOperationException(); });
+
+            job.Start();
+            job.Wait();
+
+            Assert.Equal(JobStatus.Aborted, job.Store.Status);
+        }
+
+        [Fact]
+        public void AbortWhileWaitingForADependencyReachesTheChildrenStartedLater()
+        {
+            var release = new ManualResetEventSlim();
+            bool childSawAbort = false;
+            var parent = new Job(null);
+            var first = new Job(j => release.Wait()) { Id = "first" };
+            var second = new Job(null) { Id = "second" }.Dependency("first");
+            second.AddChild(new Job(j => childSawAbort = j.Store.Status == JobStatus.AbortRequested));
+            parent.AddChild(first);
+            parent.AddChild(second);
+
+            parent.Start();
+            second.Abort();
+            release.Set();
+            parent.Wait();
+
+            Assert.True(childSawAbort);
         }
     }
 }

@@ -118,7 +118,7 @@ namespace MefBasic.Threading
 
         /// <summary>
         /// AbortRequested becomes Aborted and Started becomes Completed. Any other status, such as
-        /// Aborted set by a cancelled StartingJob, is left unchanged.
+        /// Aborted set by a cancelled StartingJob or by an action that threw, is left unchanged.
         /// </summary>
         protected void OnJobCompleted(EventArgs e)
         {
@@ -156,15 +156,20 @@ namespace MefBasic.Threading
 
         protected void DoStart()
         {
-            this.Store.Status = JobStatus.Started;
+            // An abort requested before the start, such as through the parent while it waits for
+            // its dependencies, is kept so that the action can see it.
+            if (this.Store.Status != JobStatus.AbortRequested) this.Store.Status = JobStatus.Started;
+            this.IsComplete = false;
             this.WaitEvent.Reset();
             if (this.IsThreadSafe)
             {
                 BackgroundWorker worker = new BackgroundWorker();
                 worker.DoWork += (s, e) => this.DoWork(e.Argument);
                 worker.RunWorkerCompleted += delegate (object s, RunWorkerCompletedEventArgs e) {
-                    // Waiters are released before OnJobCompleted changes Status and IsComplete, so
-                    // a woken waiter can still read Started.
+                    // An action that threw ends the job Aborted before waiters are released. Else
+                    // they are released before OnJobCompleted changes Status and IsComplete, so a
+                    // woken waiter can still read Started.
+                    if (e.Error != null) this.Store.Status = JobStatus.Aborted;
                     this.WaitEvent.Set();
                     this.OnJobCompleted(new EventArgs());
                 };
