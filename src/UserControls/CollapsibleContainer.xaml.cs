@@ -49,8 +49,12 @@ namespace MefBasic.UserControls
                     break;
                 case "Direction":
                     // Hide every handle first so that UpdateImage shows only the one for the new
-                    // Direction.
+                    // Direction. The old axis is freed from its animation, and the size is measured
+                    // again along the new one.
                     this.HideAllBorder();
+                    this.contentContainer.BeginAnimation(WidthProperty, null);
+                    this.contentContainer.BeginAnimation(HeightProperty, null);
+                    this.ContentSize = this.GetActualSize();
                     this.RefreshView();
                     break;
             }
@@ -205,8 +209,8 @@ namespace MefBasic.UserControls
         }
 
         /// <summary>
-        /// Only the handle borders become drag targets. Dragging works on width alone, hence the
-        /// horizontal-resize cursor.
+        /// Only the handle borders become drag targets. The top and bottom handles resize the
+        /// height and the others the width, each with the matching resize cursor.
         /// </summary>
         public void SetSizable(bool isSizable)
         {
@@ -240,7 +244,7 @@ namespace MefBasic.UserControls
             border.MouseMove += OnBorderMouseMove;
             border.MouseLeftButtonDown += OnBorderMouseLeftButtonDown;
             border.MouseLeftButtonUp += OnBorderMouseLeftButtonUp;
-            border.Cursor = Cursors.SizeWE;
+            border.Cursor = border == this.btnTop || border == this.btnBottom ? Cursors.SizeNS : Cursors.SizeWE;
         }
 
         public void Collapse()
@@ -356,47 +360,50 @@ namespace MefBasic.UserControls
             if (!this.IsExpanded) return;
             if (e.LeftButton != MouseButtonState.Pressed) return;
 
+            // A TopToBottom or BottomToTop panel is resized along its height.
+            bool isVertical = this.Direction == Direction.TopToBottom || this.Direction == Direction.BottomToTop;
             var mousePosition = e.GetPosition(this);
-            double deltaX = mousePosition.X - this._initialMousePosition.X;
+            double delta = isVertical ? mousePosition.Y - this._initialMousePosition.Y : mousePosition.X - this._initialMousePosition.X;
 
-            var neededMove = Math.Abs(deltaX);
+            var neededMove = Math.Abs(delta);
             // Moves under the system drag threshold are ignored. The reference point is not reset
             // then, so small moves add up until they cross it.
-            if (neededMove < SystemParameters.MinimumHorizontalDragDistance) return;
+            if (neededMove < (isVertical ? SystemParameters.MinimumVerticalDragDistance : SystemParameters.MinimumHorizontalDragDistance)) return;
 
             if (!this._isDragging) this._isDragging = true;
 
             this._initialMousePosition = mousePosition;
 
-            double from = this.contentHolder.ActualWidth;
+            double from = this.GetActualSize();
             double to = from;
 
-            if (this.IsWidthIncreasing(deltaX))
+            if (this.IsWidthIncreasing(delta))
             {
-                // Growth is capped at half the main window's width, and a step that would pass the
-                // cap is dropped rather than clamped. Example: window 1000, width 480, step 30
-                // gives 510 > 500, so the width stays 480.
-                if ((to + neededMove) <= Application.Current.MainWindow.ActualWidth / 2) to = to + neededMove;
+                // Growth is capped at half the main window's width (its height for a vertical
+                // panel), and a step that would pass the cap is dropped rather than clamped.
+                // Example: window 1000, width 480, step 30 gives 510 > 500, so the width stays 480.
+                if ((to + neededMove) <= (isVertical ? Application.Current.MainWindow.ActualHeight : Application.Current.MainWindow.ActualWidth) / 2) to = to + neededMove;
             }
             else
             {
-                // Likewise, a step that would go below MinWidth is dropped entirely.
-                if ((to - neededMove) >= this.contentHolder.MinWidth) to = to - neededMove;
+                // Likewise, a step that would go below MinWidth (MinHeight) is dropped entirely.
+                if ((to - neededMove) >= (isVertical ? this.contentHolder.MinHeight : this.contentHolder.MinWidth)) to = to - neededMove;
             }
 
-            // Zero duration makes the width follow the mouse at once. DoubleAnimationCompleted
-            // restores the normal delay.
+            // Zero duration makes the size follow the mouse at once. DoubleAnimationCompleted
+            // restores the normal delay. The new size is the one that collapse and expand use.
             this._delay = 0;
+            this.ContentSize = to;
             this.Animate(from, to);
         }
 
-        private bool IsWidthIncreasing(double deltaX)
+        private bool IsWidthIncreasing(double delta)
         {
-            // The handle sits on the side facing the content's free edge. Dragging right grows a
-            // RightToLeft panel, and dragging left grows the others.
-            if (this.Direction == Direction.RightToLeft) return deltaX > 0;
+            // The handle sits on the side facing the content's free edge. Dragging right or down
+            // grows a RightToLeft or BottomToTop panel, and dragging left or up grows the others.
+            if (this.Direction == Direction.RightToLeft || this.Direction == Direction.BottomToTop) return delta > 0;
 
-            return deltaX < 0;
+            return delta < 0;
         }
 
         private void OnBorderMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
