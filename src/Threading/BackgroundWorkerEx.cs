@@ -12,20 +12,19 @@ namespace MefBasic.Threading
         /// </summary>
         protected override void OnProgressChanged(ProgressChangedEventArgs e)
         {
-            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new ParameterizedThreadStart(InvokeProcessChanged), e);
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new ParameterizedThreadStart(InvokeProgressChanged), e);
         }
-        private void InvokeProcessChanged(object parameter)
+        private void InvokeProgressChanged(object parameter)
         {
-            var processChangedArgs = (ProgressChangedEventArgs)parameter;
-            base.OnProgressChanged(processChangedArgs);
+            var progressChangedArgs = (ProgressChangedEventArgs)parameter;
+            base.OnProgressChanged(progressChangedArgs);
         }
         protected override void OnRunWorkerCompleted(RunWorkerCompletedEventArgs e)
         {
             this.InvokeRunWorkerCompleted(e);
         }
-        private void InvokeRunWorkerCompleted(object parameter)
+        private void InvokeRunWorkerCompleted(RunWorkerCompletedEventArgs runWorkerCompletedArgs)
         {
-            var runWorkerCompletedArgs = (RunWorkerCompletedEventArgs) parameter;
             base.OnRunWorkerCompleted(runWorkerCompletedArgs);
 
             IsWorkerBusy = false;
