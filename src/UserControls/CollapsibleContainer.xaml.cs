@@ -113,10 +113,10 @@ namespace MefBasic.UserControls
 
         private void SubscribeMouseDown()
         {
-            this.imgLeft.PreviewMouseDown += BtnShowHideMouseUp;
-            this.imgTop.PreviewMouseDown += BtnShowHideMouseUp;
-            this.imgRight.PreviewMouseDown += BtnShowHideMouseUp;
-            this.imgBottom.PreviewMouseDown += BtnShowHideMouseUp;
+            this.imgLeft.PreviewMouseDown += BtnShowHideMouseDown;
+            this.imgTop.PreviewMouseDown += BtnShowHideMouseDown;
+            this.imgRight.PreviewMouseDown += BtnShowHideMouseDown;
+            this.imgBottom.PreviewMouseDown += BtnShowHideMouseDown;
         }
 
         private double GetActualSize()
@@ -164,7 +164,7 @@ namespace MefBasic.UserControls
             if (this.AnimationCompleted != null) this.AnimationCompleted(this, new EventArgs());
         }
 
-        private void BtnShowHideMouseUp(object sender, MouseButtonEventArgs e)
+        private void BtnShowHideMouseDown(object sender, MouseButtonEventArgs e)
         {
             this.IsExpanded = !this.IsExpanded;
             RefreshView();
