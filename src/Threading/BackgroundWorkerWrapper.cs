@@ -160,25 +160,25 @@ namespace MefBasic.Threading
             // handler list in between.
             add
             {
-                DoWorkEventHandler handler2;
+                DoWorkEventHandler previous;
                 var doWork = this._doWork;
                 do
                 {
-                    handler2 = doWork;
-                    var handler3 = (DoWorkEventHandler)Delegate.Combine(handler2, value);
-                    doWork = System.Threading.Interlocked.CompareExchange(ref this._doWork, handler3, handler2);
-                } while (doWork != handler2);
+                    previous = doWork;
+                    var updated = (DoWorkEventHandler)Delegate.Combine(previous, value);
+                    doWork = System.Threading.Interlocked.CompareExchange(ref this._doWork, updated, previous);
+                } while (doWork != previous);
             }
             remove
             {
-                DoWorkEventHandler handler2;
+                DoWorkEventHandler previous;
                 var doWork = this._doWork;
                 do
                 {
-                    handler2 = doWork;
-                    var handler3 = (DoWorkEventHandler)Delegate.Remove(handler2, value);
-                    doWork = System.Threading.Interlocked.CompareExchange(ref this._doWork, handler3, handler2);
-                } while (doWork != handler2);
+                    previous = doWork;
+                    var updated = (DoWorkEventHandler)Delegate.Remove(previous, value);
+                    doWork = System.Threading.Interlocked.CompareExchange(ref this._doWork, updated, previous);
+                } while (doWork != previous);
             }
         }
 
@@ -188,25 +188,25 @@ namespace MefBasic.Threading
         {
             add
             {
-                ProgressChangedEventHandler handler2;
+                ProgressChangedEventHandler previous;
                 var progressChanged = this._progressChanged;
                 do
                 {
-                    handler2 = progressChanged;
-                    var handler3 = (ProgressChangedEventHandler)Delegate.Combine(handler2, value);
-                    progressChanged = System.Threading.Interlocked.CompareExchange(ref this._progressChanged, handler3, handler2);
-                } while (progressChanged != handler2);
+                    previous = progressChanged;
+                    var updated = (ProgressChangedEventHandler)Delegate.Combine(previous, value);
+                    progressChanged = System.Threading.Interlocked.CompareExchange(ref this._progressChanged, updated, previous);
+                } while (progressChanged != previous);
             }
             remove
             {
-                ProgressChangedEventHandler handler2;
+                ProgressChangedEventHandler previous;
                 var progressChanged = this._progressChanged;
                 do
                 {
-                    handler2 = progressChanged;
-                    var handler3 = (ProgressChangedEventHandler)Delegate.Remove(handler2, value);
-                    progressChanged = System.Threading.Interlocked.CompareExchange(ref this._progressChanged, handler3, handler2);
-                } while (progressChanged != handler2);
+                    previous = progressChanged;
+                    var updated = (ProgressChangedEventHandler)Delegate.Remove(previous, value);
+                    progressChanged = System.Threading.Interlocked.CompareExchange(ref this._progressChanged, updated, previous);
+                } while (progressChanged != previous);
             }
         }
 
@@ -215,27 +215,27 @@ namespace MefBasic.Threading
         {
             add
             {
-                RunWorkerCompletedEventHandler handler2;
+                RunWorkerCompletedEventHandler previous;
                 var runWorkerCompleted = this._runWorkerCompleted;
                 do
                 {
-                    handler2 = runWorkerCompleted;
-                    var handler3 = (RunWorkerCompletedEventHandler)Delegate.Combine(handler2, value);
+                    previous = runWorkerCompleted;
+                    var updated = (RunWorkerCompletedEventHandler)Delegate.Combine(previous, value);
                     runWorkerCompleted =
-                        System.Threading.Interlocked.CompareExchange(ref this._runWorkerCompleted, handler3, handler2);
-                } while (runWorkerCompleted != handler2);
+                        System.Threading.Interlocked.CompareExchange(ref this._runWorkerCompleted, updated, previous);
+                } while (runWorkerCompleted != previous);
             }
             remove
             {
-                RunWorkerCompletedEventHandler handler2;
+                RunWorkerCompletedEventHandler previous;
                 var runWorkerCompleted = this._runWorkerCompleted;
                 do
                 {
-                    handler2 = runWorkerCompleted;
-                    var handler3 = (RunWorkerCompletedEventHandler)Delegate.Remove(handler2, value);
+                    previous = runWorkerCompleted;
+                    var updated = (RunWorkerCompletedEventHandler)Delegate.Remove(previous, value);
                     runWorkerCompleted =
-                        System.Threading.Interlocked.CompareExchange(ref this._runWorkerCompleted, handler3, handler2);
-                } while (runWorkerCompleted != handler2);
+                        System.Threading.Interlocked.CompareExchange(ref this._runWorkerCompleted, updated, previous);
+                } while (runWorkerCompleted != previous);
             }
         }
 
@@ -253,25 +253,25 @@ namespace MefBasic.Threading
         {
             add
             {
-                EventHandler handler2;
+                EventHandler previous;
                 var disposed = this._disposed;
                 do
                 {
-                    handler2 = disposed;
-                    var handler3 = (EventHandler)Delegate.Combine(handler2, value);
-                    disposed = System.Threading.Interlocked.CompareExchange(ref this._disposed, handler3, handler2);
-                } while (disposed != handler2);
+                    previous = disposed;
+                    var updated = (EventHandler)Delegate.Combine(previous, value);
+                    disposed = System.Threading.Interlocked.CompareExchange(ref this._disposed, updated, previous);
+                } while (disposed != previous);
             }
             remove
             {
-                EventHandler handler2;
+                EventHandler previous;
                 var disposed = this._disposed;
                 do
                 {
-                    handler2 = disposed;
-                    var handler3 = (EventHandler)Delegate.Remove(handler2, value);
-                    disposed = System.Threading.Interlocked.CompareExchange(ref this._disposed, handler3, handler2);
-                } while (disposed != handler2);
+                    previous = disposed;
+                    var updated = (EventHandler)Delegate.Remove(previous, value);
+                    disposed = System.Threading.Interlocked.CompareExchange(ref this._disposed, updated, previous);
+                } while (disposed != previous);
             }
         }
 

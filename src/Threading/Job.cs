@@ -20,29 +20,29 @@ namespace MefBasic.Threading
         {
             add
             {
-                EventHandler handler2;
+                EventHandler previous;
                 EventHandler jobCompleted = this._jobCompleted;
                 // This compare-and-swap loop adds or removes handlers without a lock. It retries
                 // whenever another thread changed the list between the read and the swap.
                 do
                 {
-                    handler2 = jobCompleted;
-                    EventHandler handler3 = (EventHandler) Delegate.Combine(handler2, value);
-                    jobCompleted = Interlocked.CompareExchange<EventHandler>(ref this._jobCompleted, handler3, handler2);
+                    previous = jobCompleted;
+                    EventHandler updated = (EventHandler) Delegate.Combine(previous, value);
+                    jobCompleted = Interlocked.CompareExchange(ref this._jobCompleted, updated, previous);
                 }
-                while (jobCompleted != handler2);
+                while (jobCompleted != previous);
             }
             remove
             {
-                EventHandler handler2;
+                EventHandler previous;
                 EventHandler jobCompleted = this._jobCompleted;
                 do
                 {
-                    handler2 = jobCompleted;
-                    EventHandler handler3 = (EventHandler) Delegate.Remove(handler2, value);
-                    jobCompleted = Interlocked.CompareExchange<EventHandler>(ref this._jobCompleted, handler3, handler2);
+                    previous = jobCompleted;
+                    EventHandler updated = (EventHandler) Delegate.Remove(previous, value);
+                    jobCompleted = Interlocked.CompareExchange(ref this._jobCompleted, updated, previous);
                 }
-                while (jobCompleted != handler2);
+                while (jobCompleted != previous);
             }
         }
         private CancelEventHandler _startingJob;
@@ -50,27 +50,27 @@ namespace MefBasic.Threading
         {
             add
             {
-                CancelEventHandler handler2;
+                CancelEventHandler previous;
                 CancelEventHandler startingJob = this._startingJob;
                 do
                 {
-                    handler2 = startingJob;
-                    CancelEventHandler handler3 = (CancelEventHandler) Delegate.Combine(handler2, value);
-                    startingJob = Interlocked.CompareExchange<CancelEventHandler>(ref this._startingJob, handler3, handler2);
+                    previous = startingJob;
+                    CancelEventHandler updated = (CancelEventHandler) Delegate.Combine(previous, value);
+                    startingJob = Interlocked.CompareExchange(ref this._startingJob, updated, previous);
                 }
-                while (startingJob != handler2);
+                while (startingJob != previous);
             }
             remove
             {
-                CancelEventHandler handler2;
+                CancelEventHandler previous;
                 CancelEventHandler startingJob = this._startingJob;
                 do
                 {
-                    handler2 = startingJob;
-                    CancelEventHandler handler3 = (CancelEventHandler) Delegate.Remove(handler2, value);
-                    startingJob = Interlocked.CompareExchange<CancelEventHandler>(ref this._startingJob, handler3, handler2);
+                    previous = startingJob;
+                    CancelEventHandler updated = (CancelEventHandler) Delegate.Remove(previous, value);
+                    startingJob = Interlocked.CompareExchange(ref this._startingJob, updated, previous);
                 }
-                while (startingJob != handler2);
+                while (startingJob != previous);
             }
         }
         protected List<string> DependentJobs { get; set; }
