@@ -16,8 +16,7 @@ namespace MefBasic
         protected APresenter(T view)
         {
             this.View = view;
-            T currentView = this.View;
-            currentView.DataContext = this;
+            this.View.DataContext = this;
         }
 
         public T View

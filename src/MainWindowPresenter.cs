@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 using System.Threading;
 using System.Windows;
 using MefBasic.Helper;
-using Microsoft.Practices.Composite.Modularity;
 
 namespace MefBasic
 {
@@ -27,7 +26,7 @@ namespace MefBasic
         public MainWindowPresenter(IMainWindow view)
             : base(view)
         {
-            ((Bootstrapper)MefApplication.Bootstrapper).Run();
+            MefApplication.Bootstrapper.Run();
 
             // Must follow Run above, which builds the container that this resolves from.
             this.ShellPresenter = MefApplication.Bootstrapper.Container.GetExportedValue<ShellPresenter>();
@@ -35,7 +34,7 @@ namespace MefBasic
 
             // Registers this instance in the container, so later imports of MainWindowPresenter
             // receive this object.
-            AttributedModelServices.ComposeExportedValue(MefApplication.Bootstrapper.Container, this);
+            MefApplication.Bootstrapper.Container.ComposeExportedValue(this);
             // Captures the constructing thread's context for code that must post back to it.
             SynchronizationContextHelper.Context = SynchronizationContext.Current;
         }

@@ -12,7 +12,7 @@ namespace MefBasic.Behaviors
         /// </summary>
         private const string CommandName = "Command";
         public static DependencyProperty CommandProperty = DependencyProperty.RegisterAttached("Command",
-                                           typeof(ICommand), typeof(DoubleClickBehavior), new UIPropertyMetadata((PropertyChangedCallback)OnPropertyChanged));
+                                           typeof(ICommand), typeof(DoubleClickBehavior), new UIPropertyMetadata(OnPropertyChanged));
         public static void SetCommand(DependencyObject target, ICommand value)
         {
             target.SetValue(CommandProperty, value);

@@ -52,7 +52,7 @@ namespace MefBasic.Behaviors
             UIElement element = (UIElement)sender;
             ICommand command = (ICommand)element.GetValue(SelectionChangedProperty);
             // SelectedValue follows SelectedValuePath and is null when nothing is selected.
-            command.Execute(((System.Windows.Controls.Primitives.Selector)(sender)).SelectedValue);
+            command.Execute(((Selector)sender).SelectedValue);
         }
     }
 }

@@ -12,8 +12,7 @@ namespace MefBasic.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The value is unboxed directly, so null or non-bool input throws.
-            bool tmp = (bool)value;
-            if (tmp)
+            if ((bool)value)
             {
                 return Visibility.Visible;
             }
